@@ -42,8 +42,7 @@ namespace BelvoVex
 			StringBuilder info=new StringBuilder();
 			for(int i=0;i<KeysSequence.Count;i++)
 			{
-				string tklabel=KeysSequence[i].ToString();
-				info.Append(tklabel);
+				info.Append(KeysSequence[i].ToString());
 			}
 			return info.ToString();
 		}
